@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public enum AlertType {
+	None,
+	Info,
+	Question,
+	Warning,
+	Stars,
+	Coin,
+	Cristal,
+}

@@ -1,0 +1,15 @@
+using UnityEngine;
+
+public enum MenuPages {
+	None,
+	Home,
+	GameModes,
+	MultiPlayer,
+	Searching,
+	Achievement,
+	Store,
+	TopList,
+	Setting,
+	Replays,
+	Loading
+}

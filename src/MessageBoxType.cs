@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public enum MessageBoxType {
+	None,
+	OkCancel,
+	YesNo,
+	OnlyOk,
+	Buy,
+	OnlyCancel,
+	Wait,
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public enum PlayerState {
+	Waiting,
+	Ready,
+	Escaped,
+	Ended
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public enum SalePackage {
+	None,
+	StarterPack,
+	CheapCoin,
+	CheapTicket
+}

@@ -1,0 +1,10 @@
+public enum StoreViews {
+	Default,
+	Store,
+	Stadium,
+	Ball,
+	Skin,
+	Jersey,
+	Crampon,
+	Achievement
+}
