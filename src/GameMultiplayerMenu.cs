@@ -162,7 +162,7 @@ public class GameMultiplayerMenu : MonoBehaviour
         searchAnimProfile.transform.localScale = new Vector3(0.25f, 0.25f, 1f);
 
         int textureIndex = Random.Range(1, 21);
-        searchAnimProfile.transform.FindChild("Texture").GetComponent<UITexture>().mainTexture = Resources.Load("siyah/" + textureIndex + "s") as Texture2D;
+        searchAnimProfile.transform.FindChild("Texture").GetComponent<UITexture>().mainTexture = Resources.Load("Texture/siyah/" + textureIndex + "s") as Texture2D;
 
         int coordinatIndex = Random.Range(0, mapCoordinats.Count);
 

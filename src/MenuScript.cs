@@ -328,7 +328,7 @@ public class MenuScript : MonoBehaviour
 	        	.SetEventCategory("Missions")
 	        	.SetEventAction("Get Reward")
 	        	.SetEventLabel("Mission " + (Setting.missionIndex + mIndex + 1))
-	        	.SetEventLabel(missionCost.ToString())
+	        	.SetEventValue(missionCost)
 				);
 			}			
 			FillMissions ();
@@ -442,6 +442,11 @@ public class MenuScript : MonoBehaviour
 	}
 	private void RateControl()
 	{
+		if (UserPrefs.GetInt ("Rated", 0) == 0 && UserPrefs.GetInt ("Run", 0) > 3) {
+			displayRatingPopup ();
+		} else {
+			LikeControl ();
+		}
 	}
 	
 	public void btnGoogleLogin() {
@@ -1134,7 +1139,7 @@ public class MenuScript : MonoBehaviour
 				ChangePage (MenuPages.Home);
 			} else {
 				if (Setting.multiMode) {
-					if (multiMenu.currentMenu == MultiPlayerMenu.CurrentMenu.later) {
+					if (multiMenu.currentMenu == MultiPlayerMenu.CurrentMenu.room) {
 						multiMenu.CloseRooms ();
 						ChangePage(MenuPages.Store);
 						return;
