@@ -23,69 +23,60 @@ static class Program
 		Print();
 		string line;
 		while ((line = Console.ReadLine()) != null) {
-			if (line.Trim() == "") continue;
-			Console.WriteLine("> " + line.Trim());
+			var w = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
+			if (w.Length == 0) continue;
+			Console.WriteLine("> " + string.Join(" ", w));
 			float t = 1;
-			try { t = Do(line.Split(' ', StringSplitOptions.RemoveEmptyEntries)); }
-			catch (Exception e) { Console.WriteLine("error: " + (e.InnerException ?? e).Message); }
+			try { t = Do(w); } catch (Exception e) { Console.WriteLine("error: " + (e.InnerException ?? e).Message); }
 			EngineHost.RunSeconds(t);
 			Print();
 			if (EngineHost.QuitCalled) { Console.WriteLine("quit"); break; }
 		}
+		if (Setting.isInit) Setting.SaveData();
 		return 0;
 	}
 
-	// the object named by the longest run of words from w[from] that is a path, and where the rest starts
-	static GameObject Obj(string[] w, int from, out int rest)
+	// the object at the longest run of words from w[i] that is a path; r: where the words after it start
+	static GameObject Obj(string[] w, int i, out int r)
 	{
-		for (rest = w.Length; rest > from; rest--) {
-			GameObject g = EngineHost.Find(string.Join(" ", w, from, rest - from));
-			if (g != null) return g;
-		}
-		throw new Exception("no object at " + (w.Length > from ? w[from] : "?"));
+		for (r = w.Length; r > i; r--)
+			if (EngineHost.Find(Rest(w, i, r)) is GameObject g) return g;
+		throw new Exception("no object at " + Rest(w, i));
 	}
-	static string Rest(string[] w, int i) { return string.Join(" ", w, i, w.Length - i); }
-	static float F(string s) { return float.Parse(s, CultureInfo.InvariantCulture); }
+	static string Rest(string[] w, int i, int end = -1) => string.Join(" ", w[i..(end < 0 ? w.Length : end)]);
+	static float F(string s) => float.Parse(s, CultureInfo.InvariantCulture);
 
 	static float Do(string[] w)
 	{
 		int r;
-		switch (w[0]) {
-		case "wait": return F(w[1]);
-		case "key": EngineHost.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), w[1], true)); return 1;
-		case "set": {
-			GameObject g = Obj(w, 1, out r);
-			UIPopupList list = g.GetComponent<UIPopupList>();
-			if (list != null) list.value = Rest(w, r);
-			else if (g.GetComponent<UILabel>() != null) g.GetComponent<UILabel>().text = Rest(w, r);
-			else throw new Exception("no label or popup list at " + g.name);
-			return 1;
-		}
-		case "shoot": {
+		if (w[0] == "wait") return F(w[1]);
+		if (w[0] == "key") EngineHost.PressKey(Enum.Parse<KeyCode>(w[1], true));
+		else if (w[0] == "notify") GoogleCloudMessagingManager.RaiseNotificationClick(Rest(w, 1));
+		else if (w[0] == "set") {
+			var g = Obj(w, 1, out r);
+			if (g.GetComponent<UIPopupList>() is UIPopupList l) l.value = Rest(w, r);
+			else (g.GetComponent<UILabel>() ?? throw new Exception("no label at " + g.name)).text = Rest(w, r);
+		} else if (w[0] == "shoot") {
 			GameObject ball = EngineHost.Find("Ball"), goal = EngineHost.Find("GoalTarget");
-			if (ball == null || goal == null) throw new Exception("no ball or goal in this scene");
-			BallScript bs = ball.GetComponent<BallScript>();
+			if (goal == null) throw new Exception("no goal in this scene");
+			var bs = ball.GetComponent<BallScript>();
 			bs.goalPost = Array.IndexOf(w, "post") > 0; bs.hitWall = Array.IndexOf(w, "wall") > 0;
 			ball.transform.position = new Vector3(F(w[1]), F(w[2]), goal.transform.position.z);
 			goal.SendMessage("OnTriggerEnter", ball.collider);
-			return 1;
-		}
-		}
-		GameObject o = Obj(w, 0, out r);
-		if (r >= w.Length) throw new Exception("no method for " + o.name);
-		if (r + 1 >= w.Length) o.SendMessage(w[r]);
-		else {
-			o.SendMessage(w[r], Arg(o, w[r], Rest(w, r + 1)));
+		} else {
+			var o = Obj(w, 0, out r);
+			if (r == w.Length) throw new Exception("no method for " + o.name);
+			if (r + 1 == w.Length) o.SendMessage(w[r]);
+			else o.SendMessage(w[r], Arg(o, w[r], Rest(w, r + 1)));
 		}
 		return 1;
 	}
 
-	// the argument as the method's parameter takes it: a number, bool or enum from the text, else the object at
-	// that path if there is one, else the text
+	// the argument as the method takes it: a number, bool, enum or string from the text, else the object at that path
 	static object Arg(GameObject o, string method, string text)
 	{
-		foreach (MonoBehaviour mb in o.GetComponents<MonoBehaviour>())
-			foreach (MethodInfo mi in mb.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
+		foreach (var mb in o.GetComponents<MonoBehaviour>())
+			foreach (var mi in mb.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
 				if (mi.Name == method && mi.GetParameters().Length == 1) {
 					Type t = mi.GetParameters()[0].ParameterType;
 					if (t.IsEnum) return Enum.Parse(t, text, true);
@@ -95,48 +86,46 @@ static class Program
 		return (object)EngineHost.Find(text) ?? text;
 	}
 
-	static string Path(Transform t) { return t.parent == null ? t.name : Path(t.parent) + "/" + t.name; }
+	static string Path(Transform t) => t.parent == null ? t.name : Path(t.parent) + "/" + t.name;
+	static string Text(Transform t, string path) => t.Find(path).GetComponent<UILabel>().text;
 
-	// visible labels: active, not inside a closed popup, not the message box (printed on its own)
+	// visible labels: active, not faded out, not in a closed popup nor in the message box (printed on its own)
 	static void Labels(Transform t, Dictionary<string, string> now)
 	{
 		if (!t.gameObject.activeSelf || t.name == "MessageBox" || !Scenes.Open(t.gameObject)) return;
-		UILabel l = t.GetComponent<UILabel>();
-		if (l != null && l.enabled) now[Path(t)] = l.text;
-		for (int i = 0; i < t.childCount; i++) Labels(t.GetChild(i), now);
+		var l = t.GetComponent<UILabel>();
+		if (l != null && l.enabled && l.alpha > 0.01f) now[Path(t)] = l.text;
+		foreach (Transform c in t) Labels(c, now);
 	}
 
 	static void Print()
 	{
-		if (Application.loadedLevel != level) {
-			level = Application.loadedLevel;
-			Console.WriteLine("level: " + level + (level == 0 ? " (Menu)" : " (Game)"));
-		}
+		if (Application.loadedLevel != level) Console.WriteLine("level: " + (level = Application.loadedLevel) + (level == 0 ? " (Menu)" : " (Game)"));
 		var now = new Dictionary<string, string>();
-		foreach (GameObject g in Scenes.Roots) if (g != null) Labels(g.transform, now);
+		foreach (var g in Scenes.Roots) if (g != null) Labels(g.transform, now);
 		foreach (var kv in now)
 			if (shown.TryGetValue(kv.Key, out string old) ? old != kv.Value : kv.Value != "") Console.WriteLine(kv.Key + " = " + kv.Value);
+		var gone = new SortedSet<string>();
+		foreach (var k in shown.Keys) if (!now.ContainsKey(k)) gone.Add(k.Split('/')[0]);
+		if (gone.Count > 0) Console.WriteLine("hidden: " + string.Join(", ", gone));
 		shown = now;
 
 		string m = "message: closed";
-		GameObject box = EngineHost.Find("MessageBox/Popup");
-		if (MessageBox.messageType != MessageBoxType.None && box != null) {
-			m = "message: " + box.transform.Find("Text").GetComponent<UILabel>().text;
-			foreach (string b in new[] { "ButtonOk", "ButtonCancel" }) {
-				Transform bt = box.transform.Find(b);
-				if (bt.gameObject.activeSelf) m += "  [" + b + ": " + bt.Find("Text").GetComponent<UILabel>().text + "]";
-			}
-			if (box.transform.Find("Waiting").gameObject.activeSelf) m += "  [waiting]";
+		var box = EngineHost.Find("MessageBox/Popup")?.transform;
+		if (MessageBox.messageType != MessageBoxType.None && box != null && Scenes.Open(box.parent.gameObject) && box.parent.GetComponent<AnimatedAlpha>().alpha > 0) {
+			m = "message: " + Text(box, "Text");
+			foreach (string b in new[] { "ButtonOk", "ButtonCancel" })
+				if (box.Find(b).gameObject.activeSelf) m += "  [" + b + ": " + Text(box, b + "/Text") + "]";
+			if (box.Find("Waiting").gameObject.activeSelf) m += "  [waiting]";
 		}
 		if (m != msg) Console.WriteLine(msg = m);
 
-		GameObject ms = EngineHost.Find("MenuScript"), ft = EngineHost.Find("Footer");
-		string p = ms == null ? "" : "page: " + ms.GetComponent<MenuScript>().currentPage
-			+ (ft == null ? "" : " (footer " + ft.GetComponent<MenuFooter>().currentPage + ")");
-		GameObject gso = EngineHost.Find("GameScript");
-		if (gso != null) { GameScript gs = gso.GetComponent<GameScript>(); p = "score: " + gs.score + " after " + gs.shots + " shots"; }
-		GameObject pg = EngineHost.Find("PracticeGUI");
-		if (pg != null) { var pr = pg.GetComponent<PracticeGUI>(); p += ", practice: " + pg.transform.Find("Container/" + pr.index).GetComponent<UILabel>().text; }
+		// the menu's page, or the game's score and practice choice
+		string p = "";
+		if (EngineHost.Find("MenuScript") is GameObject ms)
+			p = "page: " + ms.GetComponent<MenuScript>().currentPage + " (footer " + EngineHost.Find("Footer").GetComponent<MenuFooter>().currentPage + ")";
+		if (EngineHost.Find("GameScript")?.GetComponent<GameScript>() is GameScript gs) p = "score: " + gs.score + " after " + gs.shots + " shots";
+		if (EngineHost.Find("PracticeGUI")?.GetComponent<PracticeGUI>() is PracticeGUI pg) p += ", practice: " + Text(pg.transform, "Container/" + pg.index);
 		if (p != page && p != "") Console.WriteLine(p);
 		page = p;
 

@@ -6,6 +6,7 @@ using UnityEngine;
 public static class Scenes
 {
 	public static List<GameObject> Roots = new List<GameObject>();
+	static HashSet<GameObject> popups = new HashSet<GameObject>();
 
 	public static void Register()
 	{
@@ -14,9 +15,8 @@ public static class Scenes
 		EngineHost.RegisterPrefab("MultiPlayer", () => { var g = new GameObject("MultiPlayer"); g.AddComponent<MultiPlayer>(); return g; });
 	}
 
-	// a root object
+	// a root object; the object at path under root (made along the way); components, labels, sprites, textures
 	static GameObject R(string name) { var g = new GameObject(name); Roots.Add(g); return g; }
-	// the object at path under root, made along the way when missing
 	static GameObject G(GameObject root, string path)
 	{
 		Transform t = root.transform;
@@ -27,324 +27,263 @@ public static class Scenes
 		}
 		return t.gameObject;
 	}
-	static T A<T>(GameObject g) where T : Component { return g.GetComponent<T>() ?? g.AddComponent<T>(); }
-	static T A<T>(GameObject root, string path) where T : Component { return A<T>(G(root, path)); }
+	static T A<T>(GameObject g) where T : Component => g.GetComponent<T>() ?? g.AddComponent<T>();
+	static T A<T>(GameObject root, string path) where T : Component => A<T>(G(root, path));
 	static UILabel L(GameObject root, string path, string text = "") { var l = A<UILabel>(root, path); l.text = text; return l; }
-	static UISprite S(GameObject root, string path) { return A<UISprite>(root, path); }
-	static UITexture X(GameObject root, string path) { return A<UITexture>(root, path); }
+	static UISprite S(GameObject root, string path) => A<UISprite>(root, path);
+	static UITexture X(GameObject root, string path) => A<UITexture>(root, path);
 	static GameObject Off(GameObject g) { g.SetActive(false); return g; }
-	static Texture Tex(string name) { return Resources.Load(name) as Texture; }
-	static Material Mat(GameObject g) { return A<MeshRenderer>(g).material; }
-	// a popup opened and closed by the "popup_open" / "popup_close" clips: shown after popup_open
-	static HashSet<GameObject> popups = new HashSet<GameObject>();
+	static GameObject Off(GameObject root, string path) => Off(G(root, path));
+	// a widget that TweenAlpha fades in later
+	static GameObject Clear(UIWidget w) { w.alpha = 0; return w.gameObject; }
+	static Texture Tex(string name) => Resources.Load(name) as Texture;
+	// every Texture field: a blank placeholder named by the field
+	static void Blank(Component c) { foreach (var f in c.GetType().GetFields()) if (f.FieldType == typeof(Texture)) f.SetValue(c, Tex(f.Name)); }
+	// a popup opened and closed by its "popup_open" / "popup_close" clips; the host shows it after popup_open
 	static GameObject Popup(GameObject g) { A<Animation>(g); popups.Add(g); return g; }
-	public static bool Open(GameObject g) { return !popups.Contains(g) || g.animation.lastPlayed == "popup_open"; }
+	public static bool Open(GameObject g) => !popups.Contains(g) || g.animation.lastPlayed == "popup_open";
 
-	static void Common()
+	// in both scenes: sounds, the message box, the sale window and the coins popup (buy buttons named by product id)
+	static PurchaseScript Common()
 	{
 		Roots.Clear(); popups.Clear();
 		A<SoundManager>(R("SoundManager"));
-		GameObject mb = R("MessageBox");
-		Popup(mb); A<AnimatedAlpha>(mb);
+		var mb = Popup(R("MessageBox"));
+		A<AnimatedAlpha>(mb);
 		L(mb, "Popup/Text"); S(mb, "Popup/Icon"); G(mb, "Popup/Waiting");
 		L(mb, "Popup/ButtonOk/Text"); L(mb, "Popup/ButtonCancel/Text");
 		A<MessageBox>(mb);
-		GameObject sw = Popup(R("SalesWindow"));
-		S(sw, "Popup/bar");
+		var sw = Popup(R("SalesWindow"));
+		S(sw, "Popup/bar"); L(sw, "Popup/Title", "Sale ball");
 		A<SalesWindow>(sw);
-	}
-
-	// the coins popup: the buy list (buttons named by product id) and the free list
-	static PurchaseScript Purchase()
-	{
-		GameObject p = Popup(R("Purchase"));
+		var p = Popup(R("Purchase"));
 		foreach (string id in new[] { "mp5000", "mp15000", "mp40000", "mp100000" }) L(p, "Popup/BuyCoin/" + id + "/Label", id.Substring(2) + " MP");
 		foreach (string b in new[] { "Rate", "Like", "Login" }) L(p, "Popup/FreeCoin/" + b + "/Label", b);
 		return A<PurchaseScript>(p);
 	}
 
 	// a player card of the multiplayer menus
-	static GameObject Profile(GameObject root, string path)
+	static GameObject Card(GameObject root, string path, bool full = true)
 	{
-		GameObject p = G(root, path);
-		L(p, "PlayerName"); L(p, "LevelStar/LevelNo"); S(p, "XpBar"); X(p, "Flag"); X(p, "ProfilePhoto"); L(p, "RoomCostLabel", "0");
+		var p = G(root, path);
+		L(p, "LevelStar/LevelNo"); S(p, "XpBar");
+		if (full) { L(p, "PlayerName"); X(p, "Flag"); X(p, "ProfilePhoto"); L(p, "RoomCostLabel", "0"); }
 		return p;
 	}
-	static List<GameObject> Coins(GameObject root, string path, int n)
+	static List<GameObject> Coins(GameObject root, string path)
 	{
 		var l = new List<GameObject>();
-		for (int i = 0; i < n; i++) { var c = G(root, path + "/coin" + i); A<UISprite>(c).spriteName = "coin"; l.Add(Off(c)); }
+		for (int i = 0; i < 6; i++) { var c = Off(root, path + "/coin" + i); A<UISprite>(c).spriteName = "coin"; l.Add(c); }
 		return l;
+	}
+	// the opponent search screen of both multiplayer menus (m: either menu), with the fields they share
+	static GameObject Search(dynamic m, GameObject root)
+	{
+		var s = m.searchingMenu = Off(root, "Searching");
+		L(s, "Header/CoinLabel");
+		m.playerProfile = Card(s, "PlayerProfile"); m.opponentProfile = Off(Card(s, "OpponentProfile"));
+		m.playerRoomCostLabel = A<UILabel>(m.playerProfile, "RoomCostLabel"); m.opponentRoomCostLabel = A<UILabel>(m.opponentProfile, "RoomCostLabel");
+		m.searchAnimProfile = G(s, "SearchAnim"); X(s, "SearchAnim/Texture");
+		m.vsLabel = G(s, "VS"); L(s, "VS/Label", "VS"); m.worldMap = G(s, "WorldMap");
+		var t = m.totalCoin = Off(s, "TotalCoin");
+		m.totalCoinLabel = L(t, "TotalCoinLabel", "0"); S(t, "Icon");
+		m.totalCoinBGNormal = S(t, "TotalCoinBGNormal").gameObject; m.totalCoinBGYellow = Clear(S(t, "TotalCoinBGYellow"));
+		m.playerCoinSprites = Coins(s, "PlayerCoins"); m.opponentCoinSprites = Coins(s, "OpponentCoins");
+		return s;
 	}
 
 	public static void BuildMenu()
 	{
-		Common();
-		PurchaseScript ps = Purchase();
+		var ps = Common();
+		var m = A<MenuScript>(R("MenuScript"));
 
-		GameObject header = R("Header");
-		UILabel coins = L(header, "CoinLabel"), tickets = L(header, "TicketLabel"), name = L(header, "PlayerName");
-		UISprite rank = S(header, "Rank"); A<ParticleSystem>(rank.gameObject);
-		UILabel rankNo = L(header, "Rank/No");
-		UISprite rankBar = S(header, "Rank/Bar");
-		UITexture photo = X(header, "Photo");
-		GameObject waiting = Off(G(header, "InfoWaiting"));
+		var h = m.header = R("Header");
+		m.coinsLabel = L(h, "CoinLabel"); m.ticketsLabel = L(h, "TicketLabel"); m.playerName = L(h, "PlayerName");
+		m.playerRank = S(h, "Rank"); A<ParticleSystem>(h, "Rank");
+		m.playerRankNo = L(h, "Rank/No"); m.playerRankBar = S(h, "Rank/Bar");
+		m.playerPhotoTexture = X(h, "Photo"); m.infoWaiting = Off(h, "InfoWaiting");
 
-		GameObject scene3d = R("PlayerMenu");
-		GameObject stadium = G(scene3d, "Stadium"), container = G(scene3d, "Container");
-		GameObject ball = G(scene3d, "Ball"); A<Animation>(ball);
-		A<MeshRenderer>(stadium); A<MeshRenderer>(ball);
-		GameObject player = G(scene3d, "Player"); A<Animation>(player);
-		var body = A<SkinnedMeshRenderer>(player, "Body");
-		body.materials = new[] { new Material { name = "Jersey" }, new Material { name = "Skin" }, new Material { name = "Crampon" } };
-		A<MenuPlayer>(player);
-		Material photoMat = Mat(G(scene3d, "PhotoFrame"));
+		// the 3D menu: stadium, ball and the player with jersey, skin and crampon materials
+		var pm = m.playerMenu = R("PlayerMenu");
+		m.stadium = G(pm, "Stadium"); m.container = G(pm, "Container"); m.ball = G(pm, "Ball"); m.player = G(pm, "Player");
+		A<MeshRenderer>(m.stadium); A<MeshRenderer>(m.ball); A<Animation>(m.ball); A<Animation>(m.player); A<MenuPlayer>(m.player);
+		A<SkinnedMeshRenderer>(m.player, "Body").materials = new[] { new Material(), new Material(), new Material() };
+		m.playerPhoto = A<MeshRenderer>(pm, "PhotoFrame").material;
 
-		GameObject home = R("Home");
-		UILabel fb = L(home, "Login/Label");
-		GameObject storeNew = G(home, "Store/New"), cupsNew = G(home, "Missions/New");
-		L(cupsNew, "Label");
-		GameObject sales = G(home, "Sales");
+		var home = m.homePage = R("Home");
+		m.fbConnect = L(home, "Login/Label");
+		m.storeNew = G(home, "Store/New"); m.cupsNew = G(home, "Missions/New"); L(m.cupsNew, "Label");
+		var sales = G(home, "Sales");
 		A<Collider>(sales);
-		Sales sl = A<Sales>(sales);
-		GameObject salePopups = R("SalePopups");
+		var sl = A<Sales>(sales);
+		var pops = R("SalePopups");
 		string[] packs = { "StarterPack", "CheapCoin", "CheapTicket" };
 		sl.packageObjects = new GameObject[4]; sl.packagePopups = new GameObject[4];
-		sl.packageColors = new Color[] { Color.white, Color.yellow, Color.green, Color.blue };
+		sl.packageColors = new[] { Color.white, Color.yellow, Color.green, Color.blue };
 		for (int i = 0; i < 3; i++) {
-			L(sl.packageObjects[i + 1] = Off(G(sales, packs[i])), "time-label");
-			L(sl.packagePopups[i + 1] = Off(G(salePopups, packs[i])), "time-label");
+			L(sl.packageObjects[i + 1] = Off(sales, packs[i]), "time-label");
+			L(sl.packagePopups[i + 1] = Off(pops, packs[i]), "time-label");
 		}
 
-		GameObject modes = Off(R("GameModes"));
-		foreach (string md in new[] { "Challange", "Arcade", "TimeAttack", "NotMiss", "Dribbling", "Practice" })
-			L(modes, md + "/Label", md);
-		foreach (string md in new[] { "Dribbling", "Practice" }) { G(modes, md + "/Lock"); S(modes, md + "/Sprite"); }
-		UILabel tournament = L(modes, "TournamentLevel");
-		GameObject blockLock = Off(G(modes, "BlockLock")), allLock = Off(G(modes, "AllstarLock"));
-		UILabel blockLabel = L(blockLock, "Label"), allLabel = L(allLock, "Label");
+		var modes = m.gameModes = Off(R("GameModes"));
+		foreach (string s in new[] { "Challange", "Arcade", "TimeAttack", "NotMiss", "Dribbling", "Practice" }) L(modes, s + "/Label", s);
+		foreach (string s in new[] { "Dribbling", "Practice" }) { L(modes, s + "/Lock/Label", "Locked"); S(modes, s + "/Sprite"); }
+		m.tournamentLevel = L(modes, "TournamentLevel");
+		m.blockLock = Off(modes, "BlockLock"); m.blockLabel = L(m.blockLock, "Label");
+		m.allstarLock = Off(modes, "AllstarLock"); m.allstarLabel = L(m.allstarLock, "Label");
 
-		// the store: its views are the children of Views, named by StoreViews
-		GameObject store = Off(R("Store"));
-		UILabel modeLabel = L(store, "GameModeLabel");
-		GameObject storeButtons = Off(G(store, "Buttons"));
-		foreach (string b in new[] { "Play", "Stadium", "Ball", "Skin", "Jersey", "Crampon" }) L(storeButtons, b + "/Label", b);
-		foreach (string v in System.Enum.GetNames(typeof(StoreViews))) L(store, "Views/" + v + "/Title", v);
-		StoreScript ss = A<StoreScript>(store, "Views");
+		// the store: its views are the children of Views, named by StoreViews (no Default: none shown)
+		var st = m.storePage = Off(R("Store"));
+		m.gameModeLabel = L(st, "GameModeLabel");
+		m.storeButtons = Off(st, "Buttons");
+		foreach (string s in new[] { "Play", "Stadium", "Ball", "Skin", "Jersey", "Crampon" }) L(m.storeButtons, s + "/Label", s);
+		foreach (string s in System.Enum.GetNames(typeof(StoreViews))[1..]) L(st, "Views/" + s + "/Title", s);
+		m.storeScript = A<StoreScript>(st, "Views");
 
-		GameObject missions = Popup(R("Missions"));
-		A<ParticleSystem>(missions, "Scroll View/particle");
-		A<UIGrid>(missions, "Scroll View/UIGrid");
+		var ms = m.missions = Popup(R("Missions"));
+		A<ParticleSystem>(ms, "Scroll View/particle");
+		A<UIGrid>(ms, "Scroll View/UIGrid");
 		for (int i = 1; i <= 5; i++) {
-			GameObject it = G(missions, "Scroll View/UIGrid/Item-" + i);
+			var it = G(ms, "Scroll View/UIGrid/Item-" + i);
 			L(it, "title"); L(it, "text"); S(it, "cup"); L(it, "xp"); L(it, "mp");
-			foreach (string b in new[] { "button-play", "button-skip", "button-reward" }) G(it, b);
+			foreach (string s in new[] { "play", "skip", "reward" }) L(it, "button-" + s + "/Label", s);
 		}
 
-		GameObject settings = Popup(R("Settings"));
-		GameObject music = G(settings, "Music"), sound = G(settings, "Sound");
-		foreach (GameObject b in new[] { music, sound }) { G(b, "On"); G(b, "Off"); }
-		UIPopupList lang = A<UIPopupList>(settings, "Language");
-		lang.items = new List<string> { "English", "Turkish" };
+		var se = m.settingPage = Popup(R("Settings"));
+		m.musicButton = G(se, "Music"); m.soundButton = G(se, "Sound");
+		foreach (string s in new[] { "Music", "Sound" }) { L(se, s + "/On/Label", s + " on"); L(se, s + "/Off/Label", s + " off"); }
+		m.languageList = A<UIPopupList>(se, "Language");
+		m.languageList.items = new List<string> { "English", "Turkish" };
+		EventDelegate.Add(m.languageList.onChange, m.ToggleLang);
 
-		GameObject login = Popup(R("Login"));
-		S(login, "Popup/facebook-button/Sprite"); S(login, "Popup/google-button/Sprite");
+		m.login = Popup(R("Login"));
+		L(m.login, "Popup/facebook-button/Sprite/Label", "+5000"); L(m.login, "Popup/google-button/Sprite/Label", "+10000");
+		m.toplistPage = Off(R("TopList"));
+		m.toplistScript = A<TopListScript>(m.toplistPage);
+		m.achievementScript = A<Achievement>(R("Achievement"));
+		var tw = Popup(R("TicketWindow"));
+		foreach (string id in new[] { "ticket5", "ticket15", "ticket40" }) L(tw, "Popup/" + id + "/Label", id.Substring(6) + " tickets");
+		m.ticketScript = A<TicketWidow>(tw);
 
-		GameObject toplist = Off(R("TopList"));
-		TopListScript tl = A<TopListScript>(toplist);
-		Achievement ach = A<Achievement>(R("Achievement"));
-		GameObject ticket = Popup(R("TicketWindow"));
-		foreach (string id in new[] { "ticket5", "ticket15", "ticket40" }) L(ticket, "Popup/" + id + "/Label", id.Substring(6) + " tickets");
-		TicketWidow tw = A<TicketWidow>(ticket);
+		m.loading = Off(R("Loading"));
+		S(m.loading, "Foreground"); L(m.loading, "Label", "Loading");
+		m.backButton = Off(R("BackButton")); m.background = Off(R("Background"));
+		var ft = R("Footer");
+		foreach (string s in new[] { "Home", "Store", "Achievement", "TopList", "Setting", "Rate" }) { L(ft, "Buttons/" + s + "/Label", s); Off(ft, "Buttons/" + s + "/Selected"); }
+		L(ft, "Buttons/Rate/Gift/Label", "Gift");
+		m.menuFooter = A<MenuFooter>(ft);
 
-		GameObject loading = Off(R("Loading"));
-		S(loading, "Foreground");
-		GameObject back = Off(R("BackButton")), bg = Off(R("Background"));
-		GameObject footer = R("Footer");
-		foreach (string b in new[] { "Home", "Store", "Achievement", "TopList", "Setting", "Rate" }) { L(footer, "Buttons/" + b + "/Label", b); Off(G(footer, "Buttons/" + b + "/Selected")); }
-		G(footer, "Buttons/Rate/Gift");
-		MenuFooter mf = A<MenuFooter>(footer);
+		// multiplayer: rooms (items cloned from RoomItem under RoomPanel) and the opponent search
+		var mp = m.multiPage = R("MultiPlayerMenu");
+		var rooms = m.roomList = Off(mp, "Rooms");
+		m.roomPanel = G(rooms, "RoomPanel"); m.roomItem = Off(rooms, "RoomItem");
+		L(m.roomItem, "Label"); L(m.roomItem, "Cost"); G(m.roomItem, "Button");
+		m.roomArena = G(rooms, "Arena"); m.roomCam = G(rooms, "Cam");
+		var fr = m.friendList = Off(mp, "Friends");
+		m.friendPanel = G(fr, "FriendPanel"); m.friendItem = Off(fr, "FriendItem"); L(m.friendItem, "Label");
+		m.friendArena = G(fr, "Arena"); m.friendCam = G(fr, "Cam");
+		m.multiStatus = L(mp, "Status"); m.roomListLabel = L(rooms, "Label"); m.friendListLabel = L(fr, "Label");
+		var mm = m.multiMenu = A<MultiPlayerMenu>(mp);
+		GameObject s2 = Search(mm, mp);
+		mm.menuScript = m; mm.roomsMenu = rooms; mm.totalCoinIcon = G(mm.totalCoin, "Icon");
+		mm.headerSprite = S(s2, "Header/HeaderSprite"); mm.headerLabel = L(s2, "Header/HeaderLabel");
 
-		// multiplayer: rooms and the opponent search
-		GameObject mpo = R("MultiPlayerMenu");
-		GameObject rooms = Off(G(mpo, "Rooms")), search = Off(G(mpo, "Searching"));
-		GameObject roomPanel = G(rooms, "RoomPanel"), roomItem = Off(G(rooms, "RoomItem"));
-		L(roomItem, "Label"); L(roomItem, "Cost"); G(roomItem, "Button");
-		GameObject friends = Off(G(mpo, "Friends")), friendPanel = G(friends, "FriendPanel"), friendItem = Off(G(friends, "FriendItem"));
-		L(friendItem, "Label");
-		L(search, "Header/CoinLabel");
-		MultiPlayerMenu mm = A<MultiPlayerMenu>(mpo);
-		mm.roomsMenu = rooms; mm.searchingMenu = search;
-		mm.playerProfile = Profile(search, "PlayerProfile");
-		mm.opponentProfile = Off(Profile(search, "OpponentProfile"));
-		mm.searchAnimProfile = G(search, "SearchAnim"); X(mm.searchAnimProfile, "Texture");
-		mm.vsLabel = G(search, "VS"); L(mm.vsLabel, "Label", "VS");
-		mm.worldMap = G(search, "WorldMap");
-		mm.totalCoin = Off(G(search, "TotalCoin"));
-		mm.totalCoinLabel = L(mm.totalCoin, "TotalCoinLabel", "0");
-		mm.totalCoinIcon = S(mm.totalCoin, "Icon").gameObject;
-		mm.totalCoinBGNormal = S(mm.totalCoin, "TotalCoinBGNormal").gameObject;
-		mm.totalCoinBGYellow = S(mm.totalCoin, "TotalCoinBGYellow").gameObject;
-		mm.playerCoinSprites = Coins(search, "PlayerCoins", 6);
-		mm.opponentCoinSprites = Coins(search, "OpponentCoins", 6);
-		mm.headerSprite = S(search, "Header/HeaderSprite");
-		mm.headerLabel = L(search, "Header/HeaderLabel");
-		mm.playerRoomCostLabel = mm.playerProfile.transform.Find("RoomCostLabel").GetComponent<UILabel>();
-		mm.opponentRoomCostLabel = mm.opponentProfile.transform.Find("RoomCostLabel").GetComponent<UILabel>();
+		m.menuCamera = A<UICamera>(R("Camera"));
+		m.googleAnalytics = A<GoogleAnalyticsV3>(R("GoogleAnalytics"));
+		m.purchaseScript = ps;
 
-		GameObject analytics = R("GoogleAnalytics");
-		GameObject cam = R("Camera");
-
-		// price labels: "price-" + product id
-		GameObject pu = R("PriceUpdater");
-		PriceUpdater pr = A<PriceUpdater>(pu);
+		// price labels "price-<product id>", each by its product's button
 		var prices = new List<UILabel>();
-		foreach (string id in ps.IAPids) {
-			GameObject at = id.StartsWith("mp") ? G(ps.gameObject, "Popup/BuyCoin/" + id) : id.StartsWith("ticket") ? G(ticket, "Popup/" + id)
-				: id == "starterpack" ? G(salePopups, "StarterPack/" + id) : G(modes, id == "practice_mode" ? "Practice" : "Dribbling");
-			prices.Add(L(at, "price-" + id, "-"));
-		}
-		pr.labels = prices.ToArray();
-
-		GameObject ms = R("MenuScript");
-		MenuScript m = A<MenuScript>(ms);
-		m.ball = ball; m.stadium = stadium; m.player = player; m.container = container;
-		m.menuCamera = A<UICamera>(cam);
-		m.playerName = name; m.playerRank = rank; m.playerRankNo = rankNo; m.playerRankBar = rankBar;
-		m.playerPhoto = photoMat; m.playerPhotoTexture = photo; m.infoWaiting = waiting;
-		m.coinsLabel = coins; m.ticketsLabel = tickets;
-		m.storeScript = ss; m.achievementScript = ach; m.toplistScript = tl;
-		m.gameModeLabel = modeLabel;
-		m.multiStatus = L(mpo, "Status"); m.roomListLabel = L(rooms, "Label"); m.friendListLabel = L(friends, "Label");
-		m.purchaseScript = ps; m.ticketScript = tw;
-		m.backButton = back; m.background = bg; m.playerMenu = scene3d; m.homePage = home; m.gameModes = modes;
-		m.multiPage = mpo; m.missions = missions; m.toplistPage = toplist; m.settingPage = settings;
-		m.storePage = store; m.storeButtons = storeButtons;
-		m.roomList = rooms; m.roomItem = roomItem; m.roomPanel = roomPanel; m.roomArena = G(rooms, "Arena"); m.roomCam = G(rooms, "Cam");
-		m.friendList = friends; m.friendItem = friendItem; m.friendPanel = friendPanel; m.friendArena = G(friends, "Arena"); m.friendCam = G(friends, "Cam");
-		m.loading = loading; m.storeNew = storeNew; m.cupsNew = cupsNew;
-		m.blockLock = blockLock; m.blockLabel = blockLabel; m.allstarLock = allLock; m.allstarLabel = allLabel;
-		m.fbConnect = fb; m.tournamentLevel = tournament; m.languageList = lang;
-		m.musicButton = music; m.soundButton = sound; m.menuFooter = mf; m.login = login;
-		m.multiMenu = mm; m.header = header;
-		m.googleAnalytics = A<GoogleAnalyticsV3>(analytics);
-		EventDelegate.Add(lang.onChange, m.ToggleLang);
-		mm.menuScript = m;
+		foreach (string id in ps.IAPids)
+			prices.Add(L(id.StartsWith("mp") ? G(ps.gameObject, "Popup/BuyCoin/" + id) : id.StartsWith("ticket") ? G(tw, "Popup/" + id)
+				: id == "starterpack" ? G(pops, "StarterPack/" + id) : G(modes, id == "practice_mode" ? "Practice" : "Dribbling"), "price-" + id, "-"));
+		A<PriceUpdater>(R("PriceUpdater")).labels = prices.ToArray();
 	}
 
 	public static void BuildGame()
 	{
 		Common();
-		Purchase();
+		var gso = R("GameScript");
+		var gs = A<GameScript>(gso);
+		gs.gameButton = A<GameButton>(gso);
 
-		GameObject ball = R("Ball");
-		A<Collider>(ball); BallScript bs = A<BallScript>(ball);
+		var ball = R("Ball");
+		A<Collider>(ball); A<BallScript>(ball);
 		ball.transform.position = new Vector3(0, 0.11f, 30);
-		GameObject shadow = R("BallShadow");
-		ObjShadow os = A<ObjShadow>(shadow);
-		os.obj = ball.transform; os.shadowRenderer = A<MeshRenderer>(shadow); os.posMargin = new Vector3(0, 0.01f, 0);
+		var os = A<ObjShadow>(R("BallShadow"));
+		os.obj = ball.transform; os.shadowRenderer = A<MeshRenderer>(os.gameObject); os.posMargin = new Vector3(0, 0.01f, 0);
 
-		GameObject wave = R("TargetWave");
-		A<MeshRenderer>(wave);
-		TargetWave tw = A<TargetWave>(wave);
-		tw.goalTexture = Tex("Texture/wave-goal"); tw.missTexture = Tex("Texture/wave-miss");
+		var tw = A<TargetWave>(R("TargetWave"));
+		A<MeshRenderer>(tw.gameObject);
+		Blank(tw);
 
-		GameObject signs = R("GoalSigns");
-		GameObject target = R("GoalTarget");
-		A<MeshRenderer>(target); A<Collider>(target);
-		target.transform.localPosition = new Vector3(0, 1.22f, 50);
-		target.transform.localScale = new Vector3(7.32f, 1, 2.44f);
-		GoalTarget gt = A<GoalTarget>(target);
-		gt.targetTexture = Tex("Texture/target"); gt.targetYellow = Tex("Texture/target-yellow"); gt.targetRed = Tex("Texture/target-red");
-		gt.targetBlue = Tex("Texture/target-blue"); gt.targetNull = Tex("Texture/target-null"); gt.targetArcade = Tex("Texture/target-arcade");
-		gt.ballTarget = G(target, "BallTarget");
-		GameObject[] sg = new GameObject[5];
-		string[] sn = { "90-right", "90-left", "30-right", "30-left", "60-top" };
-		for (int i = 0; i < 5; i++) L(sg[i] = Off(G(signs, sn[i])), "Label", sn[i].Substring(0, 2));
-		gt.goal90right = sg[0]; gt.goal90left = sg[1]; gt.goal30right = sg[2]; gt.goal30left = sg[3]; gt.goal60top = sg[4];
-		gt.targetWave = tw;
+		// the goal target: x scale = goal width, z scale = goal height; the corner signs
+		var tg = R("GoalTarget");
+		A<MeshRenderer>(tg); A<Collider>(tg);
+		tg.transform.localPosition = new Vector3(0, 1.22f, 50);
+		tg.transform.localScale = new Vector3(7.32f, 1, 2.44f);
+		var gt = gs.goalTarget = A<GoalTarget>(tg);
+		gt.gameScript = gs; gt.changePos = true; gt.targetWave = tw; gt.ballTarget = G(tg, "BallTarget");
+		Blank(gt);
+		var sg = R("GoalSigns");
+		GameObject Sign(string n) { var g = Off(sg, n); L(g, "Label", n.Substring(0, 2)); return g; }
+		gt.goal90right = Sign("90-right"); gt.goal90left = Sign("90-left");
+		gt.goal30right = Sign("30-right"); gt.goal30left = Sign("30-left"); gt.goal60top = Sign("60-top");
 
-		// the goalkeeper and its board
-		GameObject board = R("GKBoard");
-		L(board, "gk-level/Label"); S(board, "gk-level/gk-color"); L(board, "gk-name");
-		S(board, "gk-bar"); X(board, "gk-bar/gk-photo"); L(board, "gk-country"); X(board, "gk-country/gk-flag");
-		GameObject keeper = R("Keeper");
-		keeper.transform.localPosition = new Vector3(0, 0, 49.5f);
-		A<CapsuleCollider>(keeper, "GK"); A<MeshRenderer>(keeper, "GoalKeeper");
-		A<CapsuleCollider>(keeper, "GK/LeftHand"); A<CapsuleCollider>(keeper, "GK/RightHand");
-		GoalKeeper gk = A<GoalKeeper>(keeper);
-		gk.gkBoard = board; gk.guiGoalkeeperText = L(R("GKText"), "Label", "NEW GOALKEEPER");
-		string[] first = { "Adam", "Bruno", "Carl", "Dino", "Emil", "Felix", "Goran", "Hugo", "Ivan", "Jonas" };
-		string[] last = { "Stone", "Costa", "Berg", "Rossi", "Novak", "Weber", "Petrov", "Lopez", "Horvat", "Lind" };
-		string[] lands = { "England", "Brazil", "Sweden", "Italy", "Czechia", "Germany", "Russia", "Spain", "Croatia", "Norway" };
-		gk.gkNames = new string[10]; gk.gkCountries = lands; gk.gkTextures = new Texture[10];
-		gk.gkFlags = new Texture[10]; gk.gkPhotos = new Texture[10]; gk.gkColors = new Color[10];
+		// the goalkeeper and its board: ten levels
+		var bd = R("GKBoard");
+		L(bd, "gk-level/Label"); S(bd, "gk-level/gk-color"); L(bd, "gk-name");
+		S(bd, "gk-bar"); X(bd, "gk-bar/gk-photo"); L(bd, "gk-country"); X(bd, "gk-country/gk-flag");
+		var kp = R("Keeper");
+		kp.transform.localPosition = new Vector3(0, 0, 49.5f);
+		A<CapsuleCollider>(kp, "GK"); A<CapsuleCollider>(kp, "GK/LeftHand"); A<CapsuleCollider>(kp, "GK/RightHand");
+		A<MeshRenderer>(kp, "GoalKeeper");
+		var gk = A<GoalKeeper>(kp);
+		gk.gameScript = gs; gk.gkBoard = bd; gk.guiGoalkeeperText = L(R("GKText"), "Label", "NEW GOALKEEPER");
+		gk.gkNames = "Adam\nStone,Bruno\nCosta,Carl\nBerg,Dino\nRossi,Emil\nNovak,Felix\nWeber,Goran\nPetrov,Hugo\nLopez,Ivan\nHorvat,Jonas\nLind".Split(',');
+		gk.gkCountries = "England,Brazil,Sweden,Italy,Czechia,Germany,Russia,Spain,Croatia,Norway".Split(',');
+		gk.gkTextures = new Texture[10]; gk.gkFlags = new Texture[10]; gk.gkPhotos = new Texture[10]; gk.gkColors = new Color[10];
 		for (int i = 0; i < 10; i++) {
-			gk.gkNames[i] = first[i] + "\n" + last[i];
-			gk.gkTextures[i] = Tex("Texture/gk/" + (i + 1)); gk.gkFlags[i] = Tex("flags/" + lands[i]);
-			gk.gkPhotos[i] = Tex("Texture/gk/photo" + (i + 1)); gk.gkColors[i] = new Color(1, 1 - i / 10f, i / 10f);
+			gk.gkTextures[i] = Tex("gk/" + i); gk.gkFlags[i] = Tex("flags/" + gk.gkCountries[i]);
+			gk.gkPhotos[i] = Tex("gk/photo" + i); gk.gkColors[i] = new Color(1, 1 - i / 10f, i / 10f);
 		}
 
-		GameObject sur = R("Surprise");
-		A<Animation>(sur);
-		Surprise sp = A<Surprise>(sur);
-		sp.sparks1 = A<ParticleEmitter>(sur, "Sparks1"); sp.sparks2 = A<ParticleEmitter>(sur, "Sparks2");
+		var sp = A<Surprise>(R("Surprise"));
+		A<Animation>(sp.gameObject);
+		sp.sparks1 = A<ParticleEmitter>(sp.gameObject, "Sparks1"); sp.sparks2 = A<ParticleEmitter>(sp.gameObject, "Sparks2");
 
-		// practice selector: items 2..size+1, wrap copies at 0, 1, size+2, size+3
-		GameObject pg = R("PracticeGUI");
-		PracticeGUI pgui = A<PracticeGUI>(pg);
-		pgui.size = 5; pgui.index = 2; pgui.grey = Color.grey; pgui.yellow = Color.yellow;
-		for (int i = 0; i < pgui.size + 4; i++) L(pg, "Container/" + i, (((i - 2 + pgui.size) % pgui.size) + 1).ToString());
+		// practice selector: items 2..size+1, wrap-around copies at 0, 1, size+2, size+3
+		var pg = A<PracticeGUI>(R("PracticeGUI"));
+		pg.size = 5; pg.index = 2; pg.grey = Color.grey; pg.yellow = Color.yellow;
+		for (int i = 0; i < pg.size + 4; i++) L(pg.gameObject, "Container/" + i, ((i + 3) % 5 + 1).ToString());
 
-		GameObject cups = R("Cups");
+		var cups = R("Cups");
 		for (int i = 0; i < 5; i++) G(cups, "cup" + i).tag = "Cups";
 		G(cups, "Shelf");
 		A<rename>(cups);
 
 		// multiplayer finish screen and play-again search
-		GameObject gmo = R("GameMultiplayerMenu");
-		GameMultiplayerMenu gm = A<GameMultiplayerMenu>(gmo);
-		GameObject search = Off(G(gmo, "Searching")), finish = Off(G(gmo, "Finish"));
-		gm.searchingMenu = search; gm.finishMenu = finish;
-		L(search, "Header/CoinLabel"); S(search, "Header/HeaderSprite"); L(search, "Header/HeaderLabel");
-		gm.footerLeft = G(search, "Footer/FooterLeft"); gm.footerRight = G(search, "Footer/FooterRight");
-		gm.playerProfile = Profile(search, "PlayerProfile");
-		gm.opponentProfile = Off(Profile(search, "OpponentProfile"));
-		gm.searchAnimProfile = G(search, "SearchAnim"); X(gm.searchAnimProfile, "Texture");
-		gm.vsLabel = G(search, "VS"); gm.worldMap = G(search, "WorldMap");
-		gm.totalCoin = Off(G(search, "TotalCoin"));
-		gm.totalCoinLabel = L(gm.totalCoin, "TotalCoinLabel", "0");
-		gm.totalCoinBGNormal = S(gm.totalCoin, "TotalCoinBGNormal").gameObject;
-		gm.totalCoinBGYellow = S(gm.totalCoin, "TotalCoinBGYellow").gameObject;
-		gm.playerRoomCostLabel = gm.playerProfile.transform.Find("RoomCostLabel").GetComponent<UILabel>();
-		gm.opponentRoomCostLabel = gm.opponentProfile.transform.Find("RoomCostLabel").GetComponent<UILabel>();
-		gm.playerCoinSprites = Coins(search, "PlayerCoins", 6);
-		gm.opponentCoinSprites = Coins(search, "OpponentCoins", 6);
-		S(finish, "Black");
-		gm.header = G(finish, "Header");
-		gm.headerSprite = S(gm.header, "HeaderSprite"); gm.headerLabel = L(gm.header, "HeaderLabel");
-		gm.sparkle = X(finish, "Sparkle").gameObject;
-		gm.youWonBG = G(finish, "YouWon"); L(gm.youWonBG, "YouWonText");
-		gm.finishPlayerProfile = Profile(finish, "PlayerProfile");
-		gm.finishOpponentProfile = Profile(finish, "OpponentProfile");
-		foreach (GameObject p in new[] { gm.finishPlayerProfile, gm.finishOpponentProfile }) {
-			S(p, "CrownIcon"); L(p, "WinnerText", "WINNER"); S(p, "WinnerEffect");
-		}
-		gm.finishVSLabel = L(finish, "VS", "VS").gameObject;
-		gm.finishTotalCoin = G(finish, "TotalCoin");
-		L(gm.finishTotalCoin, "TotalCoinLabel", "0"); S(gm.finishTotalCoin, "TotalCoinBGNormal"); S(gm.finishTotalCoin, "TotalCoinBGYellow");
-		gm.playerCoin = G(finish, "PlayerCoin");
-		gm.playerCoinBGNormal = S(gm.playerCoin, "BGNormal").gameObject; gm.playerCoinBGYellow = S(gm.playerCoin, "BGYellow").gameObject;
-		gm.playerCoinSprite = L(gm.playerCoin, "Label", "0");
-		gm.awardCoinSprites = Coins(finish, "AwardCoins", 6);
-		gm.statistics = G(finish, "Statistics").transform;
-		gm.buttons = G(finish, "Buttons");
-		gm.homeButton = G(gm.buttons, "Home"); gm.searchPlayersButton = G(gm.buttons, "SearchPlayers");
-
-		GameObject gso = R("GameScript");
-		GameScript gs = A<GameScript>(gso);
-		gs.gameButton = A<GameButton>(gso);
-		gm.gameScript = gs; gt.gameScript = gs; gk.gameScript = gs;
-		gs.goalTarget = gt; gt.changePos = true;
+		var go = R("GameMultiplayerMenu");
+		var gm = A<GameMultiplayerMenu>(go);
+		GameObject s2 = Search(gm, go);
+		S(s2, "Header/HeaderSprite"); L(s2, "Header/HeaderLabel");
+		var fn = gm.finishMenu = Off(go, "Finish");
+		gm.gameScript = gs;
+		gm.footerLeft = G(s2, "Footer/FooterLeft"); gm.footerRight = G(s2, "Footer/FooterRight");
+		S(fn, "Black");
+		gm.header = G(fn, "Header"); gm.headerSprite = S(gm.header, "HeaderSprite"); gm.headerLabel = L(gm.header, "HeaderLabel");
+		gm.sparkle = X(fn, "Sparkle").gameObject;
+		gm.youWonBG = G(fn, "YouWon"); Clear(L(gm.youWonBG, "YouWonText"));
+		gm.finishPlayerProfile = Card(fn, "PlayerProfile", false); gm.finishOpponentProfile = Card(fn, "OpponentProfile", false);
+		foreach (var p in new[] { gm.finishPlayerProfile, gm.finishOpponentProfile }) { Clear(S(p, "CrownIcon")); Clear(L(p, "WinnerText", "WINNER")); Clear(S(p, "WinnerEffect")); }
+		gm.finishVSLabel = Clear(L(fn, "VS", "VS"));
+		var fc = gm.finishTotalCoin = G(fn, "TotalCoin");
+		L(fc, "TotalCoinLabel", "0"); S(fc, "TotalCoinBGNormal"); Clear(S(fc, "TotalCoinBGYellow"));
+		var pc = gm.playerCoin = G(fn, "PlayerCoin");
+		gm.playerCoinBGNormal = S(pc, "BGNormal").gameObject; gm.playerCoinBGYellow = Clear(S(pc, "BGYellow"));
+		gm.playerCoinSprite = L(pc, "Label", Setting.lastCoins.ToString());
+		gm.awardCoinSprites = Coins(fn, "AwardCoins");
+		gm.statistics = G(fn, "Statistics").transform;
+		gm.buttons = G(fn, "Buttons"); gm.homeButton = G(gm.buttons, "Home"); gm.searchPlayersButton = G(gm.buttons, "SearchPlayers");
 	}
 }

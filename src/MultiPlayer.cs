@@ -153,11 +153,17 @@ public class MultiPlayer : MonoBehaviour {
 		GameObject gameMenuObj = GameObject.Find ("GameMultiplayerMenu");
 		GameMultiplayerMenu gameMenu = gameMenuObj == null ? null : gameMenuObj.GetComponent<GameMultiplayerMenu> ();
 		if (gameMenu == null) {
+			// A login that ends in update, error or a closed connection stops MenuScript's retry, and an error
+			// replaces the wait message instead of queueing behind it.
+			if (m [0] == "UPDATE" || m [0] == "ERROR" || m [0] == "CLOSED") {
+				menuScript.CancelInvoke ("ReConnect");
+			}
 			if (m [0] == "OK") {
 				menuScript.Login ();
 			} else if (m [0] == "UPDATE") {
 				menuScript.MPUpdate ();
 			} else if (m [0] == "ERROR") {
+				MessageBox.DismissAll ();
 				menuScript.MPError (m.Length > 1 ? m [1] : string.Empty);
 			} else if (m [0] == "NOTICE") {
 				menuScript.ServerMessage (m [1]);
