@@ -114,8 +114,12 @@ public class MultiPlayer : MonoBehaviour {
 		return true;
 	}
 
+	// Also stops MenuScript's retry, so a cancelled or failed login stays closed.
 	public void Disconnect () {
 		Connection.Close ();
+		if (menuScript != null) {
+			menuScript.CancelInvoke ("ReConnect");
+		}
 	}
 
 	public void SetName (string name) {
@@ -153,11 +157,7 @@ public class MultiPlayer : MonoBehaviour {
 		GameObject gameMenuObj = GameObject.Find ("GameMultiplayerMenu");
 		GameMultiplayerMenu gameMenu = gameMenuObj == null ? null : gameMenuObj.GetComponent<GameMultiplayerMenu> ();
 		if (gameMenu == null) {
-			// A login that ends in update, error or a closed connection stops MenuScript's retry, and an error
-			// replaces the wait message instead of queueing behind it.
-			if (m [0] == "UPDATE" || m [0] == "ERROR" || m [0] == "CLOSED") {
-				menuScript.CancelInvoke ("ReConnect");
-			}
+			// An error replaces the wait message instead of queueing behind it.
 			if (m [0] == "OK") {
 				menuScript.Login ();
 			} else if (m [0] == "UPDATE") {

@@ -21,13 +21,13 @@ namespace UnityEngine
 	public class Collider : Component { public bool enabled = true; }
 	public class CapsuleCollider : Collider { public float radius = 0.5f; }
 
-	/// <summary>Plays nothing; lastPlayed is the last clip asked for ("" for Play()).</summary>
+	/// <summary>Plays nothing but "popup_open"'s end (AnimatedAlpha back to 1); lastPlayed is the last clip asked for ("" for Play()).</summary>
 	public class Animation : Behaviour
 	{
 		public string lastPlayed { get; private set; }
 		public bool isPlaying { get; private set; }
 		public bool Play() => Play("");
-		public bool Play(string clip) { lastPlayed = clip; return isPlaying = true; }
+		public bool Play(string clip) { if (clip == "popup_open" && GetComponent<AnimatedAlpha>() is AnimatedAlpha a) a.alpha = 1; lastPlayed = clip; return isPlaying = true; }
 		public void Stop() => isPlaying = false;
 	}
 
