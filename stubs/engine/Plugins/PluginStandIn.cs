@@ -1,4 +1,4 @@
-// Stand-in for the plug-ins' device side: their answers come on the next frame, as from the phone; Reset and the test switches.
+// Stand-in for the plug-ins' device side: their answers come on a later frame, as from the phone; Reset and the test switches.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -9,9 +9,10 @@ public class PluginStandIn : MonoBehaviour
 {
 	public static bool signInFails;	// tests: Google sign-in and Facebook login answer failed
 	static PluginStandIn runner;
-	static List<Action> queue = new List<Action>();
+	static List<(float at, Action answer)> queue = new List<(float, Action)>();
 
-	internal static void Later(Action answer)
+	// an answer on a later frame, after `seconds` of game time (a sign-in takes a moment)
+	internal static void Later(Action answer, float seconds = 0)
 	{
 		if (runner == null)
 		{
@@ -20,14 +21,14 @@ public class PluginStandIn : MonoBehaviour
 			DontDestroyOnLoad(go);
 			runner = go.AddComponent<PluginStandIn>();
 		}
-		queue.Add(answer);
+		queue.Add((Time.time + seconds, answer));
 	}
 
 	void Update()
 	{
-		var now = queue.ToArray();
-		queue.Clear();
-		foreach (var answer in now) answer();
+		var now = queue.FindAll(q => q.at <= Time.time);
+		queue.RemoveAll(q => q.at <= Time.time);
+		foreach (var q in now) q.answer();
 	}
 
 	/// <summary>Tests: forget every plug-in's state, recordings and subscribers.</summary>

@@ -31,7 +31,7 @@ public static class PlayGameServices
 			signedIn = !PluginStandIn.signInFails;
 			if (signedIn) GPGManager.authenticationSucceededEvent?.Invoke(getLocalPlayerInfo().playerId);
 			else GPGManager.authenticationFailedEvent?.Invoke("sign-in failed");
-		});
+		}, 0.5f);
 	}
 	public static void attemptSilentAuthentication() { authenticate(); }
 	public static bool isSignedIn() { return signedIn; }
