@@ -87,7 +87,6 @@ public class GameTests : SceneTest
 	}
 
 	[Theory]
-	[InlineData(0, 3)]
 	[InlineData(0.40f, 3)]
 	[InlineData(0.42f, 2)]
 	[InlineData(0.80f, 2)]

@@ -19,7 +19,7 @@ public class MenuTests : SceneTest
 	static bool On(string path) { return Find(path).activeSelf; }
 
 	[Fact]
-	public void Single_kicks_to_modes_and_back_walks_store_views_store_modes_home()
+	public void SingleKicksToModesAndBackWalksStoreViewsStoreModesHome()
 	{
 		Start();
 		Btn("BtnSingle");
@@ -42,7 +42,7 @@ public class MenuTests : SceneTest
 	}
 
 	[Fact]
-	public void Back_closes_popups_first_then_asks_to_quit()
+	public void BackClosesPopupsFirstThenAsksToQuit()
 	{
 		Start();
 		foreach (var (tap, popup) in new[] { ("BtnAchievement", "Missions"), ("BtnSetting", "Settings") }) {
@@ -70,7 +70,7 @@ public class MenuTests : SceneTest
 	}
 
 	[Fact]
-	public void Mode_and_play_loads_the_game_with_it()
+	public void ModeAndPlayLoadsTheGameWithIt()
 	{
 		Start();
 		Btn("BtnSingle");
@@ -81,7 +81,7 @@ public class MenuTests : SceneTest
 	}
 
 	[Fact]
-	public void Locked_mode_asks_to_buy_stays_locked_unpaid_and_opens_once_bought()
+	public void LockedModeAsksToBuyStaysLockedUnpaidAndOpensOnceBought()
 	{
 		Start();
 		Btn("BtnSingle");
@@ -103,7 +103,7 @@ public class MenuTests : SceneTest
 	}
 
 	[Fact]
-	public void Tutorial_question_no_marks_it_seen_help_yes_plays_it()
+	public void TutorialQuestionNoMarksItSeenHelpYesPlaysIt()
 	{
 		Start(0);
 		Btn("BtnSingle");
@@ -122,7 +122,7 @@ public class MenuTests : SceneTest
 	}
 
 	[Fact]
-	public void Bonus_game_loads()
+	public void BonusGameLoads()
 	{
 		Start();
 		Btn("btnBonus");
@@ -131,7 +131,7 @@ public class MenuTests : SceneTest
 	}
 
 	[Fact]
-	public void Sound_and_music_toggles_mark_set_volumes_and_are_kept()
+	public void SoundAndMusicTogglesMarkSetVolumesAndAreKept()
 	{
 		Start();
 		Btn("BtnSetting");
@@ -149,7 +149,7 @@ public class MenuTests : SceneTest
 	}
 
 	[Fact]
-	public void Language_change_relabels_missions_and_is_kept()
+	public void LanguageChangeRelabelsMissionsAndIsKept()
 	{
 		Start();
 		Get<UIPopupList>("Settings/Language").value = "Turkish";
@@ -161,7 +161,7 @@ public class MenuTests : SceneTest
 	}
 
 	[Fact]
-	public void Reset_asks_then_wipes_and_restarts_as_new_player()
+	public void ResetAsksThenWipesAndRestartsAsNewPlayer()
 	{
 		Start();
 		Setting.playerXP = 500;
@@ -177,7 +177,7 @@ public class MenuTests : SceneTest
 	}
 
 	[Fact]
-	public void Player_name_typed_is_saved_without_bars()
+	public void PlayerNameTypedIsSavedWithoutBars()
 	{
 		Start();
 		Get<UILabel>("Header/PlayerName").text = "Bo|b";
