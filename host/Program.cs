@@ -4,12 +4,15 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Reflection;
+using System.Runtime.InteropServices;
 using UnityEngine;
 
 static class Program
 {
 	static Dictionary<string, string> shown = new Dictionary<string, string>();
-	static string msg = "", page = "";
+	static string msg = "", page = "", target = "";
+	static readonly object gate = new object();
+	static List<PosixSignalRegistration> stops = new List<PosixSignalRegistration>();
 	static int urls, level = -1;
 
 	static int Main()
@@ -21,20 +24,26 @@ static class Program
 		EngineHost.Frame();
 		EngineHost.RunSeconds(1);
 		Print();
+		// Ctrl-C or SIGTERM: save after the line being run, as at the end of input, then stop
+		foreach (var signal in new[] { PosixSignal.SIGINT, PosixSignal.SIGTERM }) stops.Add(PosixSignalRegistration.Create(signal, c => Save()));
 		string line;
 		while ((line = Console.ReadLine()) != null) {
 			var w = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
 			if (w.Length == 0) continue;
 			Console.WriteLine("> " + string.Join(" ", w));
-			float t = 1;
-			try { t = Do(w); } catch (Exception e) { Console.WriteLine("error: " + (e.InnerException ?? e).Message); }
-			EngineHost.RunSeconds(t);
-			Print();
+			lock (gate) {
+				float t = 1;
+				try { t = Do(w); } catch (Exception e) { Console.WriteLine("error: " + (e.InnerException ?? e).Message); }
+				EngineHost.RunSeconds(t);
+				Print();
+			}
 			if (EngineHost.QuitCalled) { Console.WriteLine("quit"); break; }
 		}
-		if (Setting.isInit) Setting.SaveData();
+		Save();
 		return 0;
 	}
+
+	static void Save() { lock (gate) if (Setting.isInit) Setting.SaveData(); }
 
 	// the object at the longest run of words from w[i] that is a path; r: where the words after it start
 	static GameObject Obj(string[] w, int i, out int r)
@@ -59,6 +68,9 @@ static class Program
 		} else if (w[0] == "shoot") {
 			GameObject ball = EngineHost.Find("Ball"), goal = EngineHost.Find("GoalTarget");
 			if (goal == null) throw new Exception("no goal in this scene");
+			// the goal mouth: the target's rectangle, x scale wide and z scale high
+			Vector3 c = goal.transform.position, size = goal.transform.localScale;
+			if (Mathf.Abs(F(w[1]) - c.x) > size.x / 2 || Mathf.Abs(F(w[2]) - c.y) > size.z / 2) throw new Exception("the ball misses the goal");
 			var bs = ball.GetComponent<BallScript>();
 			bs.goalPost = Array.IndexOf(w, "post") > 0; bs.hitWall = Array.IndexOf(w, "wall") > 0;
 			ball.transform.position = new Vector3(F(w[1]), F(w[2]), goal.transform.position.z);
@@ -128,6 +140,16 @@ static class Program
 		if (EngineHost.Find("PracticeGUI")?.GetComponent<PracticeGUI>() is PracticeGUI pg) p += ", practice: " + Text(pg.transform, "Container/" + pg.index);
 		if (p != page && p != "") Console.WriteLine(p);
 		page = p;
+
+		// the moving target's centre in the Target mode, where OnTriggerEnter scores from
+		string tp = "";
+		const BindingFlags own = BindingFlags.Instance | BindingFlags.NonPublic;
+		if (EngineHost.Find("GoalTarget")?.GetComponent<GoalTarget>() is GoalTarget gt && (bool)typeof(GoalTarget).GetField("targetActive", own).GetValue(gt)) {
+			var v = (Vector2)typeof(GoalTarget).GetMethod("targetPoint", own).Invoke(gt, null);
+			tp = string.Format(CultureInfo.InvariantCulture, "target: {0:0.00}, {1:0.00}", v.x, v.y);
+		}
+		if (tp != target && tp != "") Console.WriteLine(tp);
+		target = tp;
 
 		for (; urls < EngineHost.OpenedUrls.Count; urls++) Console.WriteLine("url opened: " + EngineHost.OpenedUrls[urls]);
 	}

@@ -134,7 +134,7 @@ public class MultiPlayer : MonoBehaviour {
 
 	public void EnterRoom (int id) {
 		roomId = id;
-		Connection.Send ("ENTER|" + id);
+		Connection.Send ("ENTER|" + id + "|" + Setting.playerRank);
 	}
 
 	public void Escape () {

@@ -3,7 +3,6 @@ using System.IO;
 using System.Linq;
 using System.Net;
 using System.Net.Sockets;
-using System.Threading;
 using UnityEngine;
 using Xunit;
 
@@ -35,8 +34,8 @@ public class MultiplayerTests : SceneTest
 
 	void Say(string line) { rout.WriteLine(line); }
 
-	// the rival's MATCH comes at once if the game still waits in the room (sleeps: the game's last line arrives first)
-	void AssertAlone() { Thread.Sleep(300); Say("ENTER|0"); Thread.Sleep(300); Assert.Equal(0, rival.Available); }
+	// the game waits in a room, then leaves it
+	void AssertLeaves(Action leave) { WaitFor(() => server.IsWaiting("p1")); leave(); WaitFor(() => !server.IsWaiting("p1")); }
 
 	static void Start(int coins, string id = "p1")
 	{
@@ -159,10 +158,9 @@ public class MultiplayerTests : SceneTest
 		Vector3 at = hop.localPosition;
 		Run(0.3f);
 		Assert.NotEqual(at, hop.localPosition);
-		EngineHost.PressKey(KeyCode.Escape);
-		Run(1);
+		AssertLeaves(() => { EngineHost.PressKey(KeyCode.Escape); Run(1); });
 		Assert.True(Find("MultiPlayerMenu/Rooms").activeSelf);
-		AssertAlone();
+		Say("ENTER|0");
 		Enter(0);
 		WaitFor(() => Text(O + "PlayerName") == "Rival");
 		Say("ESCAPE");
@@ -196,16 +194,16 @@ public class MultiplayerTests : SceneTest
 	{
 		ToGame(0);
 		Play(1, 0);
+		Setting.playerRank = 2;
 		Tap("GameMultiplayerMenu", "OpenSearchingMenu");
 		Assert.Equal("AMATEUR", Text("GameMultiplayerMenu/Searching/Header/HeaderLabel"));
 		var gs = Get<GameScript>("GameScript");
 		Say("ENTER|0");
-		Assert.StartsWith("MATCH|Skill|0|100|", rin.ReadLine());
+		Assert.StartsWith("MATCH|Skill|0|100|Local Player|2|", rin.ReadLine());
 		WaitFor(() => Find("GameScript")?.GetComponent<GameScript>() is GameScript g && g != gs);
 		Play(0, 1);
 		Tap("GameMultiplayerMenu", "OpenSearchingMenu");
-		Tap("GameMultiplayerMenu", "Back");
+		AssertLeaves(() => Tap("GameMultiplayerMenu", "Back"));
 		Assert.True(Find(F).activeSelf);
-		AssertAlone();
 	}
 }

@@ -6,7 +6,7 @@
 //                   OK, or UPDATE (version below the minimum), or ERROR|text (no player id);
 //                   after OK, NOTICE|text when the server has a notice
 //   ROOMS           ROOMS|Amateur,100|SemiPro,250|Professional,500|Champions,1000|SuperStars,2500   (room id = place, from 0)
-//   ENTER|roomId    waits in the room; the first two waiting in a room are paired and each gets the other's profile:
+//   ENTER|roomId|rank  waits in the room with the player's current rank; the first two waiting in a room are paired and each gets the other's profile:
 //                   MATCH|mode|stadium|stake|name|rank|country|avatar_url|skin   (mode Skill, Target or Dribbling by room; stadium = room id)
 //   ESCAPE          leaves the room or the match; the other player gets ESCAPED (a closed connection does the same)
 //   NAME|name       the name the opponent will see
@@ -24,6 +24,8 @@ using System.Text;
 using System.Text.Json;
 using System.Threading;
 using System.Web;
+
+[assembly: System.Runtime.CompilerServices.InternalsVisibleTo("Tests")]
 
 public sealed class ServerOptions {
 	public int MinimumVersion;
@@ -204,6 +206,7 @@ public sealed class GameServer : IDisposable {
 			}
 			Leave(c);
 			c.Room = room;
+			if (m.Length > 2) c.Rank = m[2];
 			Client other = waiting.Find(o => o.Room == room);
 			if (other == null) {
 				waiting.Add(c);
@@ -238,6 +241,11 @@ public sealed class GameServer : IDisposable {
 
 	static string Result(Client me, Client other) {
 		return "RESULT|" + (me.Points > other.Points ? "win" : "lose") + "|" + me.Points + "|" + other.Points;
+	}
+
+	// for tests: whether the player waits in a room
+	internal bool IsWaiting(string playerId) {
+		lock (gate) return waiting.Exists(c => c.Id == playerId);
 	}
 
 	void Leave(Client c) {
