@@ -12,7 +12,7 @@ static class Program
 	static Dictionary<string, string> shown = new Dictionary<string, string>();
 	static string msg = "", page = "", target = "";
 	static readonly object gate = new object();
-	static List<PosixSignalRegistration> stops = new List<PosixSignalRegistration>();
+	static readonly List<PosixSignalRegistration> stops = new List<PosixSignalRegistration>();
 	static int urls, level = -1;
 
 	static int Main()
@@ -69,11 +69,11 @@ static class Program
 			GameObject ball = EngineHost.Find("Ball"), goal = EngineHost.Find("GoalTarget");
 			if (goal == null) throw new Exception("no goal in this scene");
 			// the goal mouth: the target's rectangle, x scale wide and z scale high
-			Vector3 c = goal.transform.position, size = goal.transform.localScale;
-			if (Mathf.Abs(F(w[1]) - c.x) > size.x / 2 || Mathf.Abs(F(w[2]) - c.y) > size.z / 2) throw new Exception("the ball misses the goal");
+			Vector3 c = goal.transform.position, size = goal.transform.localScale, at = new Vector3(F(w[1]), F(w[2]), c.z);
+			if (Mathf.Abs(at.x - c.x) > size.x / 2 || Mathf.Abs(at.y - c.y) > size.z / 2) throw new Exception("the ball misses the goal");
 			var bs = ball.GetComponent<BallScript>();
 			bs.goalPost = Array.IndexOf(w, "post") > 0; bs.hitWall = Array.IndexOf(w, "wall") > 0;
-			ball.transform.position = new Vector3(F(w[1]), F(w[2]), goal.transform.position.z);
+			ball.transform.position = at;
 			goal.SendMessage("OnTriggerEnter", ball.collider);
 		} else {
 			var o = Obj(w, 0, out r);
