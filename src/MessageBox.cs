@@ -185,6 +185,9 @@ public class MessageBox : MonoBehaviour
     static IEnumerator ShowNext() {
         // Gives popup_close 0.2 seconds before the next message replaces it.
         yield return new WaitForSeconds(0.2f);
+        // DismissAll, or a second Dismiss's coroutine, may have emptied the queue meanwhile.
+        if (logMessage.Count == 0)
+            yield break;
 
         // The oldest entry is shown first.
         Show(logMessage[0], logMessType[0], logAlertType[0]);
@@ -202,23 +205,23 @@ public class MessageBox : MonoBehaviour
     }
 
     /// <summary>
-    /// Handlers run before Dismiss. They stay attached until the next Show made with no message
-    /// open clears them.
+    /// Handlers run after Dismiss, so a message they show stays open. They stay attached until the
+    /// next Show made with no message open clears them.
     /// </summary>
     public static void Ok() {
+        Dismiss();
         if (messageOk != null)
             messageOk();
 
         GameObject.Find("SoundManager").GetComponent<SoundManager>().PlaySound(infoSound);
-        Dismiss();
     }
 
     public static void Cancel() {
+        Dismiss();
         if (messageCancel != null)
             messageCancel();
 
         GameObject.Find("SoundManager").GetComponent<SoundManager>().PlaySound(infoSound);
-        Dismiss();
     }
 
     public void BtnOk() {

@@ -75,6 +75,36 @@ public class MessageBoxTests : SceneTest
 		Assert.Equal((MessageBoxType.None, "c"), (MessageBox.messageType, Text(P + "Text")));
 	}
 
+	[Fact]
+	public void ASecondDismissOrDismissAllBeforeTheNextShowsItOnceOrNot()
+	{
+		Open();
+		MessageBox.Show("a", MessageBoxType.OkCancel);
+		MessageBox.Show("b");
+		MessageBox.Dismiss();
+		MessageBox.Dismiss();
+		Run(0.5f);
+		Assert.Equal((MessageBoxType.OnlyOk, "b"), (MessageBox.messageType, Text(P + "Text")));
+		MessageBox.Show("c");
+		MessageBox.Dismiss();
+		MessageBox.DismissAll();
+		Run(0.5f);
+		Assert.Equal((MessageBoxType.None, "b"), (MessageBox.messageType, Text(P + "Text")));
+	}
+
+	[Fact]
+	public void HandlerCanOpenAFollowUpConfirmation()
+	{
+		Open();
+		int ok = 0;
+		MessageBox.Show("a", MessageBoxType.OkCancel);
+		MessageBox.messageOk += () => { MessageBox.Show("b", MessageBoxType.YesNo); MessageBox.messageOk += () => ok++; };
+		Tap("MessageBox", "BtnOk");
+		Assert.Equal((MessageBoxType.YesNo, "b", "popup_open"), (MessageBox.messageType, Text(P + "Text"), Anim));
+		Tap("MessageBox", "BtnOk");
+		Assert.Equal((1, MessageBoxType.None), (ok, MessageBox.messageType));
+	}
+
 	[Theory]
 	[InlineData("BtnOk", 1, 0)]
 	[InlineData("BtnCancel", 0, 1)]
