@@ -190,11 +190,11 @@ public class GameMultiplayerMenu : MonoBehaviour
         TweenPosition.Begin(playerProfile, 0.2f, playerProfile.transform.localPosition - new Vector3(200, 0, 0));
         TweenPosition.Begin(opponentProfile, 0.2f, opponentProfile.transform.localPosition + new Vector3(200, 0, 0));
 
-        TweenPosition.Begin(worldMap, 0.5f, worldMap.transform.position - new Vector3(0, 500, 0));
+        TweenPosition.Begin(worldMap, 0.5f, worldMap.transform.localPosition - new Vector3(0, 500, 0));
         TweenPosition.Begin(totalCoin, 0.5f, new Vector3(0, -435, 0));
         TweenPosition.Begin(vsLabel, 0.2f, new Vector3(0, 200, 0));
-        TweenPosition.Begin(footerLeft, 0.2f, footerLeft.transform.position - new Vector3(0, 500, 0));
-        TweenPosition.Begin(footerRight, 0.2f, footerRight.transform.position - new Vector3(0, 500, 0));
+        TweenPosition.Begin(footerLeft, 0.2f, footerLeft.transform.localPosition - new Vector3(0, 500, 0));
+        TweenPosition.Begin(footerRight, 0.2f, footerRight.transform.localPosition - new Vector3(0, 500, 0));
 
         Invoke("CaseAlpha", 0.7f);
 
@@ -304,6 +304,7 @@ public class GameMultiplayerMenu : MonoBehaviour
             opponentProfile.transform.Find("ProfilePhoto").GetComponent<UITexture>().mainTexture = www.texture;
             Setting.opponentPhoto = www.texture;
         }
+        www.Dispose();
     }
 
    

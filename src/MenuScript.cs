@@ -78,6 +78,7 @@ public class MenuScript : MonoBehaviour
 	private MenuPlayer menuPlayer;
 	public GoogleAnalyticsV3 googleAnalytics;
 	private bool singleButtonPressed = false;
+	private System.Action<string> pushRegistered;
 	
 	public void CloseLogin ()
 	{
@@ -177,7 +178,7 @@ public class MenuScript : MonoBehaviour
 			return;
 		
 		// called when the device has been registered
-		GoogleCloudMessagingManager.registrationSucceededEvent += ( regId ) =>
+		GoogleCloudMessagingManager.registrationSucceededEvent += pushRegistered = ( regId ) =>
         {
           WWWForm form = new WWWForm();
 		  form.AddField("player_id",Setting.playerId);
@@ -193,6 +194,11 @@ public class MenuScript : MonoBehaviour
 		
 		// register
 		GoogleCloudMessaging.register( "YOUR_GCM_SENDER_ID" );
+	}
+	
+	// a reset reloads the scene: the old menu's handler goes with it
+	void OnDestroy(){
+		GoogleCloudMessagingManager.registrationSucceededEvent -= pushRegistered;
 	}
 	
 	IEnumerator PushRegister(WWW www){

@@ -162,7 +162,7 @@ public class MultiPlayerMenu : MonoBehaviour
         searchAnimProfile.SetActive(false);
         TweenPosition.Begin(playerProfile, 0.2f, playerProfile.transform.localPosition - new Vector3(200f, 0, 0f));
         TweenPosition.Begin(opponentProfile, 0.2f, opponentProfile.transform.localPosition + new Vector3(200f, 0, 0f));
-        TweenPosition.Begin(worldMap, 0.5f, worldMap.transform.position - new Vector3(0f, 500f, 0f));
+        TweenPosition.Begin(worldMap, 0.5f, worldMap.transform.localPosition - new Vector3(0f, 500f, 0f));
         TweenPosition.Begin(totalCoin, 0.5f, new Vector3(0, -435, 0));
         TweenPosition.Begin(vsLabel, 0.2f, new Vector3(0, 200f, 0f));
         Invoke("CaseAlpha", 0.7f);

@@ -26,7 +26,7 @@ public class TargetWave: MonoBehaviour {
 			_material.SetTexture(0,missTexture);
 		}
 		StopCoroutine("Animate");
-		StartCoroutine(Animate(animTime));
+		StartCoroutine("Animate", animTime);
 	}
 	IEnumerator Animate(float animTime)
 	{

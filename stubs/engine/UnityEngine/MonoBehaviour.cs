@@ -18,6 +18,8 @@ namespace UnityEngine
 		public Coroutine StartCoroutine(IEnumerator routine) => Engine.StartCoroutine(this, routine, null);
 		public Coroutine StartCoroutine(string method) =>
 			Engine.StartCoroutine(this, Engine.FindMethod(GetType(), method, 0)?.Invoke(this, null) as IEnumerator, method);
+		public Coroutine StartCoroutine(string method, object value) =>
+			Engine.StartCoroutine(this, Engine.FindMethod(GetType(), method, 1)?.Invoke(this, new[] { value }) as IEnumerator, method);
 		/// <summary>Stops the coroutines that were started by this name.</summary>
 		public void StopCoroutine(string method) => Engine.coroutines.ForEach(c => c.done |= c.mb == this && c.name == method);
 		public void StopAllCoroutines() => Engine.StopCoroutines(this);

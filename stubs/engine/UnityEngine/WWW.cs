@@ -28,6 +28,8 @@ namespace UnityEngine
 		public byte[] bytes { get; private set; } = new byte[0];
 		public Texture2D texture => _texture ??= new Texture2D { name = url, bytes = bytes };
 
+		/// <summary>Nothing native is held here; the texture stays usable after it.</summary>
+		public void Dispose() { }
 		public WWW(string url) : this(url, null) { }
 		public WWW(string url, WWWForm form)
 		{
