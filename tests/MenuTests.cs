@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-// Menu pages, modes, tutorial, bonus game, settings and the ticket window (issue 4).
+// Menu pages, modes, tutorial, bonus game, settings and the ticket window.
 public class MenuTests : SceneTest
 {
 	static void Start(int tutorial = 1)
