@@ -521,7 +521,7 @@ public class GameMultiplayerMenu : MonoBehaviour
         }
         else
         {
-            float fillamount = (Setting.playerXP - (Setting.playerRank - 1) * 1000) * 1f / (1000);
+            float fillamount = (Setting.playerXP - (Setting.playerRank - 1) * 1000) / 1000f;
             StartCoroutine(FillTheBar(finishPlayerProfile.transform.Find("XpBar").GetComponent<UISprite>(), 0, fillamount, 0.5f));
         }
 
@@ -538,7 +538,7 @@ public class GameMultiplayerMenu : MonoBehaviour
     {
         int step = (int)(60 * time);
         bar.fillAmount = from;
-        float inc = ((float)(to - from) / step) * 1f;
+        float inc = (to - from) / step;
 
         for (int i = 0; i < step; i++)
         {
@@ -565,7 +565,7 @@ public class GameMultiplayerMenu : MonoBehaviour
     {
         int step = (int)(60 * time);
         lbl.text = from.ToString();
-        float inc = (float)(to - from) / step * 1f;
+        float inc = (float)(to - from) / step;
         float tmp = from;
 
         for (int i = 0; i < step; i++)

@@ -326,7 +326,7 @@ public class MenuScript : MonoBehaviour
 				soundManager.PlayOneShot (soundManager.levelUpSound, 1f);
 				StartCoroutine (FillTheBar (playerRankBar, playerRankBar.fillAmount, 1f, 0.5f));
 			} else {
-				float to = (float)(Setting.playerXP - (Setting.playerRank - 1) * 1000) * 1f / 1000f;
+				float to = (Setting.playerXP - (Setting.playerRank - 1) * 1000) / 1000f;
 				StartCoroutine (FillTheBar (playerRankBar, playerRankBar.fillAmount, to, 0.5f));
 			}
 			if ((Setting.missionIndex + mIndex + 1) % 10 == 0) {
@@ -359,7 +359,7 @@ public class MenuScript : MonoBehaviour
 					playerRank.gameObject.particleSystem.Play ();
 					StartCoroutine (FillTheBar (playerRankBar, playerRankBar.fillAmount, 1f, 0.5f));
 				} else {
-					float to = (float)(Setting.playerXP - (Setting.playerRank - 1) * 1000) * 1f / 1000f;					
+					float to = (Setting.playerXP - (Setting.playerRank - 1) * 1000) / 1000f;					
 					StartCoroutine (FillTheBar (playerRankBar, playerRankBar.fillAmount, to, 0.5f));
 				}
 				if ((Setting.missionIndex + mIndex + 1) % 10 == 0) {
@@ -393,7 +393,7 @@ public class MenuScript : MonoBehaviour
 	{
 		int step = (int)(60f * time);
 		bar.fillAmount = from;
-		float inc = (to - from) / step * 1f;
+		float inc = (to - from) / step;
 		for (int i = 0; i < step; i++) {
 			bar.fillAmount += inc;
 			yield return new WaitForEndOfFrame ();
@@ -663,7 +663,7 @@ public class MenuScript : MonoBehaviour
 			WWW www = new WWW ("https://api.game.example/userNew.php", form);		
 			StartCoroutine (WaitForUserInfo (www));
 		} catch (Exception e) {
-			Debug.Log ("get user info error:" + e.Message.ToString ());
+			Debug.Log ("get user info error:" + e.Message);
 			RefreshUserInfo (false);
 		}
 	}
@@ -796,7 +796,7 @@ public class MenuScript : MonoBehaviour
 		playerName.text = UserPrefs.GetString ("PlayerName", Setting.playerName);		
 		playerRankNo.text = Setting.playerRank.ToString ();
 		multiMenu.searchingMenu.transform.Find ("Header/CoinLabel").GetComponent<UILabel> ().text = string.Format ("{0:n0}", Setting.lastCoins);
-		float ratio = (float)(Setting.playerXP - (Setting.playerRank - 1) * 1000) * 1f / 1000f;
+		float ratio = (Setting.playerXP - (Setting.playerRank - 1) * 1000) / 1000f;
 		StartCoroutine (FillTheBar (playerRankBar, 0f, ratio, 0.5f));
 		multiMenu.playerProfile.transform.Find ("PlayerName").GetComponent<UILabel> ().text = Setting.playerName;
 		multiMenu.playerProfile.transform.Find ("LevelStar/LevelNo").GetComponent<UILabel> ().text = Setting.playerRank.ToString ();
@@ -1290,7 +1290,7 @@ public class MenuScript : MonoBehaviour
 				multiObj.name = "MultiPlayer";
 			}
 			multiPlayer = multiObj.GetComponent<MultiPlayer> ();
-			multiPlayer.menuScript = this.GetComponent<MenuScript> ();
+			multiPlayer.menuScript = this;
 			multiPlayer.roomPanel = roomPanel;
 			multiPlayer.roomItem = roomItem;
 			multiPlayer.friendPanel = friendPanel;

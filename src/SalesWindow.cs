@@ -48,7 +48,7 @@ public class SalesWindow : MonoBehaviour {
 		
 		bar.fillAmount = from;
 		
-		float	inc = (to - from) / step * 1.0f;
+		float	inc = (to - from) / step;
 		
 		for (int i=0; i<step; i++)
 		{
