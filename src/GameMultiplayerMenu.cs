@@ -382,7 +382,7 @@ public class GameMultiplayerMenu : MonoBehaviour
         TweenScale.Begin(sparkle, 0.2f, Vector3.zero);
         TweenAlpha.Begin(finishMenu.transform.Find("Black").gameObject, 0.4f, 0.75f);
 
-        TweenPosition.Begin(header, 0.4f, new Vector3(0, 0, 0));
+        TweenPosition.Begin(header, 0.4f, Vector3.zero);
 
         TweenPosition.Begin(finishPlayerProfile, 0.4f, new Vector3(-200, 215, 0));
         TweenPosition.Begin(finishOpponentProfile, 0.4f, new Vector3(200, 215, 0));

@@ -100,11 +100,11 @@ public class GoalKeeper : MonoBehaviour {
 		TweenRotation.Begin(gkBar,0.15f,Quaternion.Euler(0,359,0));
 		
 		yield return new WaitForSeconds(0.15f);
-		gkBar.transform.localRotation = Quaternion.Euler(0,0,0);
+		gkBar.transform.localRotation = Quaternion.identity;
 		TweenRotation.Begin(gkBar,0.35f,Quaternion.Euler(0,359,0));
 		
 		yield return new WaitForSeconds(0.35f);
-		gkBar.transform.localRotation = Quaternion.Euler(0,0,0);
+		gkBar.transform.localRotation = Quaternion.identity;
 		TweenRotation.Begin(gkBar,0.5f,Quaternion.Euler(0,359,0));
 		TweenScale.Begin(gkBar,0.5f,Vector3.one).method = UITweener.Method.EaseInOut;
 		
@@ -117,7 +117,7 @@ public class GoalKeeper : MonoBehaviour {
 		gkBoard.transform.Find("gk-level/gk-color").GetComponent<UISprite>().color = gkColors[gkLevel];
 		
 		yield return new WaitForSeconds(0.75f);
-		gkBar.transform.localRotation = Quaternion.Euler(0,0,0);
+		gkBar.transform.localRotation = Quaternion.identity;
 		transform.FindChild("GoalKeeper").renderer.material.mainTexture = gkTextures[gkLevel];
 		
 		TweenPosition.Begin(guiGoalkeeperText.gameObject,0.25f,guiTextPosition + Vector3.left * Screen.width * 2).method = UITweener.Method.EaseInOut;
