@@ -566,13 +566,13 @@ public class GameMultiplayerMenu : MonoBehaviour
         int step = (int)(60 * time);
         lbl.text = from.ToString();
         float inc = (float)(to - from) / step;
-        float tmp = from;
+        float value = from;
 
         for (int i = 0; i < step; i++)
         {
-            tmp = tmp + inc;
+            value = value + inc;
 
-            lbl.text = tmp.ToString("0");
+            lbl.text = value.ToString("0");
 
             yield return new WaitForEndOfFrame();
         }

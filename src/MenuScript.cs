@@ -298,9 +298,9 @@ public class MenuScript : MonoBehaviour
 		};
 	}
 	
-	public void SkipOrReward (UnityEngine.Object o)
+	public void SkipOrReward (UnityEngine.Object item)
 	{
-		int mIndex = Int32.Parse (o.name.Split ('-') [1]) - 1;		
+		int mIndex = Int32.Parse (item.name.Split ('-') [1]) - 1;		
 		int missionCost = ((Setting.missionIndex + (Setting.levelCycle - 1) * Mission.MissionList.Length) / 5 + 1) * 1000;
 		if (Setting.activeMissions [mIndex].hasDone == 1) {			
 			Setting.activeMissions [mIndex].hasRewardGiven = 1;
@@ -418,9 +418,9 @@ public class MenuScript : MonoBehaviour
 		LoadLevel("Game");
 	}
 	
-	public void GoToMission (UnityEngine.Object o)
+	public void GoToMission (UnityEngine.Object item)
 	{		
-		int missionIndex = Int32.Parse (o.name.Split ('-') [1]) - 1;
+		int missionIndex = Int32.Parse (item.name.Split ('-') [1]) - 1;
 		GameModes missionMode = Setting.activeMissions [missionIndex].mode;
 		Setting.currentMode = missionMode;
 		Setting.replayMode = false;

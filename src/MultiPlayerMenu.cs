@@ -75,27 +75,27 @@ public class MultiPlayerMenu : MonoBehaviour
         roomsMenu.SetActive(false);
     }
 
-    public void EnterRoom(GameObject GO) {
+    public void EnterRoom(GameObject button) {
         // The parent object's name must be an integer index into roomCosts, or int.Parse throws.
-        int RoomID = int.Parse(GO.transform.parent.name);
+        int roomId = int.Parse(button.transform.parent.name);
 
         // With too few coins the player is asked to open the purchase dialog. The handler is added
         // after Show because Show clears handlers.
-        if (Setting.lastCoins < multiPlayer.roomCosts[RoomID]) {
+        if (Setting.lastCoins < multiPlayer.roomCosts[roomId]) {
             MessageBox.Show(Localization.Get("GCConfirm"), MessageBoxType.YesNo, AlertType.Question);
             MessageBox.messageOk += delegate() { GameObject.Find("Purchase").GetComponent<PurchaseScript>().DialogOpen(); };
             return;
         }
 
-        roomCost = multiPlayer.roomCosts[RoomID];
-        menuScript.multiPlayer.roomId = RoomID;
+        roomCost = multiPlayer.roomCosts[roomId];
+        menuScript.multiPlayer.roomId = roomId;
         menuScript.multiPlayer.EnterRoom(menuScript.multiPlayer.roomId);
-        opponentProfile.transform.Find("RoomCostLabel").GetComponent<UILabel>().text = multiPlayer.roomCosts[RoomID].ToString();
-        playerProfile.transform.Find("RoomCostLabel").GetComponent<UILabel>().text = multiPlayer.roomCosts[RoomID].ToString();
+        opponentProfile.transform.Find("RoomCostLabel").GetComponent<UILabel>().text = multiPlayer.roomCosts[roomId].ToString();
+        playerProfile.transform.Find("RoomCostLabel").GetComponent<UILabel>().text = multiPlayer.roomCosts[roomId].ToString();
         menuScript.header.SetActive(false);
 
         // Only "0" to "4" open the searching menu; any other id still enters the room.
-        switch (GO.transform.parent.name) {
+        switch (button.transform.parent.name) {
             case "0":
                 OpenSearchingMenu("Amateur", "amateur");
                 break;
@@ -132,21 +132,21 @@ public class MultiPlayerMenu : MonoBehaviour
     void SearchingAnimation() {
         searchAnimProfile.transform.localScale = new Vector3(0.25f, 0.25f, 1);
         // The int Random.Range excludes its upper bound, so textures 1 to 20 are picked.
-        int rnd = Random.Range(1, 21);
-        searchAnimProfile.transform.Find("Texture").GetComponent<UITexture>().mainTexture = Resources.Load("Texture/siyah/" + rnd.ToString() + "s") as Texture;
-        int rnd2 = Random.Range(0, mapCoordinats.Count);
+        int textureIndex = Random.Range(1, 21);
+        searchAnimProfile.transform.Find("Texture").GetComponent<UITexture>().mainTexture = Resources.Load("Texture/siyah/" + textureIndex.ToString() + "s") as Texture;
+        int coordinatIndex = Random.Range(0, mapCoordinats.Count);
 
         // A repeat of the previous spot moves to the next index, or back one at the last index, so
         // the same spot is never shown twice in a row.
-        if (previousCoordinat == rnd2 && rnd2 < mapCoordinats.Count - 1) {
-            rnd2++;
+        if (previousCoordinat == coordinatIndex && coordinatIndex < mapCoordinats.Count - 1) {
+            coordinatIndex++;
         }
-        else if (previousCoordinat == rnd2 && rnd2 == mapCoordinats.Count - 1) {
-            rnd2--;
+        else if (previousCoordinat == coordinatIndex && coordinatIndex == mapCoordinats.Count - 1) {
+            coordinatIndex--;
         }
 
-        previousCoordinat = rnd2;
-        searchAnimProfile.transform.localPosition = mapCoordinats[rnd2];
+        previousCoordinat = coordinatIndex;
+        searchAnimProfile.transform.localPosition = mapCoordinats[coordinatIndex];
         // The avatar grows from 0.25 to 0.4 over 0.1 seconds, inside the 0.25-second repeat.
         TweenScale.Begin(searchAnimProfile, 0.1f, new Vector3(0.4f, 0.4f, 1));
     }

@@ -95,33 +95,33 @@ public class PracticeGUI : MonoBehaviour {
 		animating = false;
 	}
 	
-	void ResetFont (int mi, bool animate) {
+	void ResetFont (int labelIndex, bool animate) {
 	
 		if (animate)
 		{
-			container.Find(mi.ToString()).GetComponent<UILabel>().fontSize = minFontSize;
+			container.Find(labelIndex.ToString()).GetComponent<UILabel>().fontSize = minFontSize;
 			
-			TweenColor.Begin (container.Find(mi.ToString()).gameObject, 0.15f, grey);
+			TweenColor.Begin (container.Find(labelIndex.ToString()).gameObject, 0.15f, grey);
 		}
 		else
 		{
-			container.Find(mi.ToString()).GetComponent<UILabel>().fontSize = minFontSize;
-			container.Find(mi.ToString()).GetComponent<UILabel>().color = grey;
+			container.Find(labelIndex.ToString()).GetComponent<UILabel>().fontSize = minFontSize;
+			container.Find(labelIndex.ToString()).GetComponent<UILabel>().color = grey;
 		}
 	}
 	
-	void ActivateFont (int mi, bool animate) {
+	void ActivateFont (int labelIndex, bool animate) {
 		
 		if (animate)
 		{
-			container.Find(mi.ToString()).GetComponent<UILabel>().fontSize = maxFontSize;
+			container.Find(labelIndex.ToString()).GetComponent<UILabel>().fontSize = maxFontSize;
 			
-			TweenColor.Begin (container.Find(mi.ToString()).gameObject, 0.15f, yellow);
+			TweenColor.Begin (container.Find(labelIndex.ToString()).gameObject, 0.15f, yellow);
 		}
 		else
 		{
-			container.Find(mi.ToString()).GetComponent<UILabel>().fontSize = maxFontSize;
-			container.Find(mi.ToString()).GetComponent<UILabel>().color = yellow;
+			container.Find(labelIndex.ToString()).GetComponent<UILabel>().fontSize = maxFontSize;
+			container.Find(labelIndex.ToString()).GetComponent<UILabel>().color = yellow;
 		}
 	}
 	
